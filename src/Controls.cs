@@ -185,7 +185,7 @@ public class Controls : MonoBehaviour
 		{
 			cible = Input.GetAxis("Horizontal") * Vector3.right + Input.GetAxis("Vertical") * Vector3.forward;
 			Vector3 screenPos2 = Camera.main.WorldToScreenPoint(transform.position);
-			troncHaut.LookAt(new Vector3(Input.mousePosition.x - screenPos2.x, troncHaut.position.y, Input.mousePosition.y - screenPos2.y));
+			troncHaut.LookAt(new Vector3(transform.position.x + Input.mousePosition.x - screenPos2.x, troncHaut.position.y, transform.position.z + Input.mousePosition.y - screenPos2.y));
 		}
 		else if (controls == ControlsMode.Controller)
 		{

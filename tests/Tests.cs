@@ -31,8 +31,8 @@ static class Play
 		Engine.Frame();
 	}
 
-	// Starts a game past the intro with the guests' zombies gone. Each death of a zombie that the
-	// spawner did not make lowers its living count, so a cap below zero keeps waves off.
+	// Starts a game past the intro, the guests' zombies gone. As the deaths of zombies that the
+	// spawner did not make lower its count, a cap below zero keeps waves off.
 	public static void Begin(bool multi, bool user = false, int maxZombies = -10)
 	{
 		Load(user, multi);
@@ -65,8 +65,7 @@ static class Play
 		return Engine.objects.Count(g => g.GetComponent<T>() != null);
 	}
 
-	// A key a frame: r, l, u, d, s are the arrows and Return; R, L, U, D, S are D, A, W, S, Keypad0;
-	// a dot waits 10 s.
+	// r, l, u, d, s: the arrows and Return; R, L, U, D, S: D, A, W, S, Keypad0; a dot waits 10 s.
 	public static void Keys(string keys)
 	{
 		KeyCode[] codes = { KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.D, KeyCode.A, KeyCode.W, KeyCode.S, KeyCode.Keypad0 };
@@ -153,18 +152,21 @@ public class JobTests
 		Play.Begin(multi: true);
 		Controls keyboard = Play.Mode(Controls.ControlsMode.Keyboard), pad = Play.Mode(Controls.ControlsMode.Controller);
 		Vector3 keyboardStart = keyboard.transform.position, padStart = pad.transform.position;
-		Input.axes["Horizontal"] = 1;
-		Input.axes["Vertical2"] = 1;
-		Input.axes["Horizontal3"] = 1;
+		Input.axes["Vertical"] = 1;
+		Input.axes["Horizontal2"] = 1;
+		Input.axes["Vertical3"] = 1;
 		Engine.Run(0.5f);
-		Input.mousePosition = Camera.main.WorldToScreenPoint(keyboard.transform.position) + new Vector3(0, 100, 0);
+		Assert.True(keyboard.GetComponent<Animator>().GetBool("Walking"));
+		Input.axes.Clear();
+		Input.axes["Vertical3"] = 1;
+		Engine.Run(0.1f);
+		Input.mousePosition = Camera.main.WorldToScreenPoint(keyboard.transform.position) + Vector3.right;
 		Input.mouseDown = true;
 		Input.buttonsDown.Add("JoyShoot");
 		Engine.Frame();
-		Assert.InRange(Vector3.Distance(new Vector3(2, 0, -2), keyboard.transform.position - keyboardStart + pad.transform.position - padStart), 0, 0.2f);
-		Assert.True(keyboard.GetComponent<Animator>().GetBool("Walking"));
-		Assert.True(keyboard.troncBas.forward.x > 0.95f && pad.troncBas.forward.z < -0.95f);
-		Assert.True(keyboard.troncHaut.forward.z > 0.95f && pad.troncHaut.forward.x > 0.95f);
+		Assert.InRange(Vector3.Distance(new Vector3(2, 0, 2), keyboard.transform.position - keyboardStart + pad.transform.position - padStart), 0, 0.2f);
+		Assert.True(keyboard.troncBas.forward.z > 0.95f && pad.troncBas.forward.x > 0.95f);
+		Assert.True(keyboard.troncHaut.forward.x > 0.95f && pad.troncHaut.forward.z > 0.95f);
 		Assert.Equal(2, Play.Count<Bullet>());
 	}
 

@@ -225,9 +225,7 @@ public static class Engine
 
 public static class Time
 {
-	public static float time, deltaTime, realtimeSinceStartup;
-	public static float fixedDeltaTime = 0.02f;
-	public static float timeScale = 1;
+	public static float time, deltaTime, realtimeSinceStartup, fixedDeltaTime = 0.02f, timeScale = 1;
 }
 
 public enum ForceMode
