@@ -237,7 +237,7 @@ public class JobTests
 		Assert.Equal(0, Play.Count<Bleeding>());
 		Engine.Run(5.1f);
 		Assert.All(parts, p => Assert.True(p == null));
-		Engine.Run(10);
+		Engine.Run(3.5f);
 		Assert.DoesNotContain(Engine.objects, g => g.name == "Decal");
 		GameObject prop = new GameObject("Prop");
 		prop.layer = 10;
