@@ -12,7 +12,7 @@ public static class GJAPI
 
 	public static class Users
 	{
-		public static string verified;
+		internal static string verified;
 		public static event Action<bool> VerifyCallback;
 
 		public static void Verify(string name, string token)

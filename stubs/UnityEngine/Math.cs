@@ -62,14 +62,45 @@ public struct Vector3
 		return a + (b - a) * Mathf.Lerp(0, 1, t);
 	}
 
-	public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-	public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-	public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
-	public static Vector3 operator *(float f, Vector3 a) { return a * f; }
-	public static Vector3 operator /(Vector3 a, float f) { return new Vector3(a.x / f, a.y / f, a.z / f); }
-	public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-	public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+	public static Vector3 operator +(Vector3 a, Vector3 b)
+	{
+		return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+	}
+
+	public static Vector3 operator -(Vector3 a, Vector3 b)
+	{
+		return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+	}
+
+	public static Vector3 operator -(Vector3 a)
+	{
+		return new Vector3(-a.x, -a.y, -a.z);
+	}
+
+	public static Vector3 operator *(Vector3 a, float f)
+	{
+		return new Vector3(a.x * f, a.y * f, a.z * f);
+	}
+
+	public static Vector3 operator *(float f, Vector3 a)
+	{
+		return a * f;
+	}
+
+	public static Vector3 operator /(Vector3 a, float f)
+	{
+		return new Vector3(a.x / f, a.y / f, a.z / f);
+	}
+
+	public static bool operator ==(Vector3 a, Vector3 b)
+	{
+		return a.x == b.x && a.y == b.y && a.z == b.z;
+	}
+
+	public static bool operator !=(Vector3 a, Vector3 b)
+	{
+		return !(a == b);
+	}
 }
 
 public struct Quaternion
