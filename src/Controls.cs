@@ -98,8 +98,7 @@ public class Controls : MonoBehaviour
 		Debug.Log("scoring");
 		scoreShown = false;
 		UI.instance.ShowScore(gender);
-		// The callback also fires for cheaters' runs, but no score is posted then, so the
-		// leaderboard step is started by hand below.
+		// Cheaters' runs post no score, so no callback comes; AddScore is called by hand below.
 		GJAPI.Scores.AddCallback += AddScore;
 		if (!SelsaNiaCheatCode.cheater)
 		{
@@ -121,7 +120,7 @@ public class Controls : MonoBehaviour
 		scoreShown = true;
 		if (SelsaNiaCheatCode.cheater)
 		{
-			StartCoroutine(AddScoreCoroutine(false));
+			AddScore(false);
 		}
 	}
 

@@ -308,6 +308,10 @@ public class JobTests
 		Assert.Empty(GJAPI.Scores.posted);
 		Engine.Run(5.1f);
 		Assert.Contains("leaderboard", Play.said.ToString());
+		Play.Begin(multi: false);
+		Play.Die(Scene.players[0]);
+		Engine.Run(5.1f);
+		Assert.Contains("leaderboard", Play.said.ToString());
 	}
 
 	[Fact]

@@ -211,8 +211,12 @@ public class MonoBehaviour : Behaviour
 
 	public void StartCoroutine(IEnumerator body)
 	{
+		if (destroyed)
+		{
+			throw new System.NullReferenceException();
+		}
 		Routine r = new Routine { body = body };
-		if (!destroyed && gameObject.activeInHierarchy && Resume(r))
+		if (gameObject.activeInHierarchy && Resume(r))
 		{
 			routines.Add(r);
 		}
