@@ -21,6 +21,8 @@ public class SelsaNiaCheatCode : MonoBehaviour
 	/// </summary>
 	private int codePosition = 0;
 
+	float endTime;
+
 	public static bool cheater;
 
 	void Awake()
@@ -152,7 +154,7 @@ public class SelsaNiaCheatCode : MonoBehaviour
 
 	IEnumerator InvalidSoon()
 	{
-		float endTime = Time.realtimeSinceStartup + 10;
+		endTime = Time.realtimeSinceStartup + 10;
 		while (Time.realtimeSinceStartup < endTime && codePosition > 0)
 		{
 			yield return 0;

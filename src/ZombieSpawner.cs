@@ -45,7 +45,7 @@ public class ZombieSpawner : MonoBehaviour
 		while (!isSlowMo && Time.time - startTime < 0.2f)
 		{
 			yield return 0;
-			if (zombiesKilled - currentZombiesKilled >= zombieCombo)
+			if (!isSlowMo && zombiesKilled - currentZombiesKilled >= zombieCombo)
 			{
 				StartCoroutine(SlowMo());
 			}
