@@ -129,22 +129,6 @@ public struct Quaternion
 		return AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, Vector3.right) * AngleAxis(e.z, Vector3.forward);
 	}
 
-	public Vector3 eulerAngles
-	{
-		get
-		{
-			float ex = MathF.Asin(Math.Clamp(2 * (w * x - y * z), -1, 1));
-			float ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-			float ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-			return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-		}
-	}
-
-	static float Degrees(float radians)
-	{
-		return (radians * 180 / MathF.PI + 360) % 360;
-	}
-
 	public static Quaternion LookRotation(Vector3 forward)
 	{
 		if (forward.magnitude == 0)
