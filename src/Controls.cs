@@ -50,7 +50,7 @@ public class Controls : MonoBehaviour
 
 	Weapon weapon;
 
-	float pvMax;
+	float inversePvMax;
 
 	bool dead = false;
 
@@ -153,9 +153,9 @@ public class Controls : MonoBehaviour
 	void Start()
 	{
 		weapon = GetComponentInChildren<Weapon>();
-		// Stores the reciprocal of the starting hit points, so PV * pvMax is a 0 to 1 fill. For
-		// example, 10 / 20 gives 0.5.
-		pvMax = 1 / PV;
+		// Stores the reciprocal of the starting hit points, so PV * inversePvMax is a 0 to 1 fill.
+		// For example, 10 / 20 gives 0.5.
+		inversePvMax = 1 / PV;
 		animator = GetComponent<Animator>();
 		rigidbody = GetComponent<Rigidbody>();
 		if (controls == ControlsMode.AI)
@@ -176,7 +176,7 @@ public class Controls : MonoBehaviour
 		Vector2 screenPos = Camera.main.WorldToViewportPoint(rigidbody.position);
 		UI.instance.pv[id].anchorMin = screenPos;
 		UI.instance.pv[id].anchorMax = screenPos;
-		UI.instance.pvFill[id].fillAmount = PV * pvMax;
+		UI.instance.pvFill[id].fillAmount = PV * inversePvMax;
 
 		cible = Vector3.zero;
 
@@ -197,7 +197,7 @@ public class Controls : MonoBehaviour
 
 			// The AI keeps still with no zombies. It otherwise flees or charges the zombies'
 			// centroid, switching as isCourageous flips.
-			if (zombies.Length > 0f)
+			if (zombies.Length > 0)
 			{
 				Vector3 averagePosition = Vector3.zero;
 				foreach (GameObject g in zombies)
