@@ -27,11 +27,11 @@ public class Bullet : MonoBehaviour
 		}
 		else
 		{
-			Controls c1 = c.gameObject.GetComponent<Controls>();
-			if (c1 != null)
+			Controls player = c.gameObject.GetComponent<Controls>();
+			if (player != null)
 			{
 				// Friendly fire costs 1.45 hit points per bullet.
-				c1.PV -= 1.45f;
+				player.PV -= 1.45f;
 			}
 		}
 		// A bullet is destroyed on its first contact, whatever it hits.
