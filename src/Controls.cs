@@ -173,9 +173,9 @@ public class Controls : MonoBehaviour
 			weapon.Shoot();
 		}
 
-		Vector2 screenPos = Camera.main.WorldToViewportPoint(rigidbody.position);
-		UI.instance.pv[id].anchorMin = screenPos;
-		UI.instance.pv[id].anchorMax = screenPos;
+		Vector2 viewportPos = Camera.main.WorldToViewportPoint(rigidbody.position);
+		UI.instance.pv[id].anchorMin = viewportPos;
+		UI.instance.pv[id].anchorMax = viewportPos;
 		UI.instance.pvFill[id].fillAmount = PV * inversePvMax;
 
 		cible = Vector3.zero;
@@ -183,8 +183,8 @@ public class Controls : MonoBehaviour
 		if (controls == ControlsMode.Keyboard)
 		{
 			cible = Input.GetAxis("Horizontal") * Vector3.right + Input.GetAxis("Vertical") * Vector3.forward;
-			Vector3 screenPos2 = Camera.main.WorldToScreenPoint(transform.position);
-			troncHaut.LookAt(new Vector3(transform.position.x + Input.mousePosition.x - screenPos2.x, troncHaut.position.y, transform.position.z + Input.mousePosition.y - screenPos2.y));
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+			troncHaut.LookAt(new Vector3(transform.position.x + Input.mousePosition.x - screenPos.x, troncHaut.position.y, transform.position.z + Input.mousePosition.y - screenPos.y));
 		}
 		else if (controls == ControlsMode.Controller)
 		{
