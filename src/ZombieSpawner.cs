@@ -167,7 +167,7 @@ public class ZombieSpawner : MonoBehaviour
 
 		// Starts 1.7 units below ground and rises over 0.5 s. It may be shot and destroyed first,
 		// hence the null checks.
-		var zombie = (Instantiate(zombies[Random.Range(0, zombies.Length)], position - Vector3.up * 1.7f, Quaternion.identity) as GameObject);
+		var zombie = Instantiate(zombies[Random.Range(0, zombies.Length)], position - Vector3.up * 1.7f, Quaternion.identity) as GameObject;
 		var zombieScript = zombie.GetComponent<Zombie>();
 		zombieScript.enabled = false;
 		endTime = Time.time + 0.5f;
