@@ -91,7 +91,7 @@ static class Play
 	}
 }
 
-public class JobTests
+public class GameTests
 {
 	[Fact]
 	public void SoloGivesKeyboardAndAIAndPlaysTheIntro()
