@@ -296,7 +296,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void CheatCodeArmsTheFanAddsTrophy19961AndKeepsTheScoreUnposted()
+	public void CheatCodeArmsTheFanAddsTrophy19961AndKeepsTheScoreUnpostedWithoutBlockingTheNextRun()
 	{
 		Play.Begin(multi: true, user: true);
 		Play.Keys("RrLlUDudS");
